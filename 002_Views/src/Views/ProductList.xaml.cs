@@ -85,6 +85,8 @@ namespace ProductApp.Views
                 {
                     Product prod = dataGrid1.SelectedItem as Product;
                     ctx.Products.Remove(prod);
+                    if (categoryCombo.Items[0].Equals(comboDefault))
+                        ctx.Categories.Remove(comboDefault);
                     ctx.SubmitChanges();
                     MessageBox.Show("The product has been deleted.");
                 }

@@ -75,6 +75,19 @@ namespace ProductRiaLib.Web.Models
             }
         }
 
+        [Association("Category_Product", "CategoryID", "CategoryID")]
+        public EntityCollection<Product> Products
+        {
+            get
+            {
+                if ((this._products == null))
+                {
+                    this._products = new EntityCollection<Product>(this, "Products", this.FilterProducts, this.AttachProducts, this.DetachProducts);
+                }
+                return this._products;
+            }
+        }
+
         private void AttachProducts(Product entity)
         {
             entity.Category = this;

@@ -9,7 +9,6 @@ namespace ProductRiaLib.Web.Services
     using System.Linq;
     using System.ServiceModel;
     using System.ServiceModel.DomainServices.Client;
-    using System.ServiceModel.DomainServices.Client.ApplicationServices;
     using System.ServiceModel.Web;
     using ProductRiaLib.Web.Models;
 
