@@ -7,7 +7,7 @@ namespace ProductApp.Tests
     public class AddProductWindowTests
     {
         [Fact]
-        public void OkIsEnabledOnlyWithNamePriceAndACategoryAfterTheFirst()
+        public void OkIsEnabledOnlyWithNamePriceAndACategoryNotThePlaceholder()
         {
             var window = new AddProductWindow(new[] { "", "Beverages", "Condiments" });
             var ok = (Button)window.FindName("OKButton");
@@ -24,6 +24,12 @@ namespace ProductApp.Tests
             Assert.True(ok.IsEnabled);
             name.Text = "";
             Assert.False(ok.IsEnabled);
+
+            var afterFirstSubmit = new AddProductWindow(new[] { "Beverages", "Condiments" });
+            ((TextBox)afterFirstSubmit.FindName("productName")).Text = "Tea";
+            ((TextBox)afterFirstSubmit.FindName("unitPrice")).Text = "2";
+            ((ComboBox)afterFirstSubmit.FindName("categoryList")).SelectedIndex = 0;
+            Assert.True(((Button)afterFirstSubmit.FindName("OKButton")).IsEnabled);
         }
     }
 }

@@ -42,11 +42,11 @@ namespace ProductApp.Tests
         public void AddChecksThePriceAndStoresTheProductInTheSelectedCategory()
         {
             var output = this.Run("select categoryCombo 1\nclick addButton\nshow\ntype productName Green Tea\nclick OKButton\n"
-                + "type unitPrice abc\nclick OKButton\nshow\ntype unitPrice 4.5\nclick OKButton\nshow");
+                + "type unitPrice abc\nclick OKButton\nshow\ntype unitPrice -\nclick OKButton\ntype unitPrice 1x5\nclick OKButton\ntype unitPrice 4.5\nclick OKButton\nshow");
             Assert.Contains("OKButton [OK] disabled\nproductName \"\" White\nunitPrice \"\" White\ncategoryList\n   \n * Beverages\n", output);
             Assert.Contains("OKButton is disabled", output);
             Assert.Contains("unitPrice \"abc\" Red", output);
-            Assert.Equal(new[] { "[Add Product] opened", "[] Invalid Price", "[Add Product] closed", "[] The product has been added." }, Messages(output));
+            Assert.Equal(new[] { "[Add Product] opened", "[] Invalid Price", "[] Invalid Price", "[] Invalid Price", "[Add Product] closed", "[] The product has been added." }, Messages(output));
             var id = this.server.Stored(db => db.Products.Single(p => p.ProductName == "Green Tea" && p.CategoryID == 1 && p.UnitPrice == 4.5m).ProductID);
             Assert.EndsWith($" * CategoryID=1 OutOfStock=False ProductID={id} ProductName=Green Tea UnitPrice=4.5\naddButton [Add] enabled\nsaveButton [Save] enabled\ndeleteButton [Delete] enabled\n", output);
         }

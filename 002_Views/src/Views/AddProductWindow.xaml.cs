@@ -27,7 +27,7 @@ namespace ProductApp.Views
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
             ProductName = productName.Text;
-            if (Regex.IsMatch(unitPrice.Text, @"^-?\d*[0-9]?(|.\d*[0-9]|,\d*[0-9])?$"))
+            if (Regex.IsMatch(unitPrice.Text, @"^-?(?=[.,]?\d)\d*[0-9]?(|\.\d*[0-9]|,\d*[0-9])?$"))
             {
                 Price = Convert.ToDecimal(unitPrice.Text);
             }
@@ -71,7 +71,7 @@ namespace ProductApp.Views
 
         private void CheckForOKButton()
         {
-            if (productName.Text == "" || unitPrice.Text == "" || categoryList.SelectedIndex < 1)
+            if (productName.Text == "" || unitPrice.Text == "" || string.IsNullOrEmpty(categoryList.SelectedItem as string))
             {
                 OKButton.IsEnabled = false;
             }
